@@ -102,6 +102,8 @@ namespace MxhtspTray
         private int diskCount = 0;
         int g_fd = 0;
         private bool[] gLogEvent = new bool[MAX_DISK_NUMBER];
+        private System.Threading.Thread uiThread = System.Threading.Thread.CurrentThread;
+        private System.Threading.SynchronizationContext uiContext = System.Threading.SynchronizationContext.Current;
         
         [DllImport("Kernel32.dll", EntryPoint = "CreateFile", SetLastError = true)]
         public static extern IntPtr CreateFile(string FileName,
@@ -347,10 +349,16 @@ namespace MxhtspTray
         }
 
         /// <summary>
-        /// Called from worker and timer threads and touches the NotifyIcon directly.
+        /// Called from worker and timer threads; the NotifyIcon is touched on the UI thread.
         /// </summary>
         public void mxhtspfunc_show_ballon_text(string ballon_tip_title, string ballon_tip_text, int timeout)
         {
+            // A balloon is only shown from the thread that made the tray icon.
+            if (System.Threading.Thread.CurrentThread != uiThread)
+            {
+                uiContext.Post(delegate { mxhtspfunc_show_ballon_text(ballon_tip_title, ballon_tip_text, timeout); }, null);
+                return;
+            }
             formgui.notifyIconTray.BalloonTipTitle = ballon_tip_title;
             formgui.notifyIconTray.BalloonTipText = ballon_tip_text;
             formgui.notifyIconTray.Visible = true;
