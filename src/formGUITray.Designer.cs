@@ -336,6 +336,8 @@ namespace MxhtspTray
             mxhtspFunc.mxhtspfunc_threadStop();
 
             System.Threading.Thread.Sleep(5000);
+            // Take the icon out of the tray while the display is still open.
+            notifyIconTray.Visible = false;
             Application.Exit();
             this.Close();
         }

@@ -363,7 +363,8 @@ namespace MxhtspTray
             formgui.notifyIconTray.BalloonTipText = ballon_tip_text;
             formgui.notifyIconTray.Visible = true;
             formgui.notifyIconTray.ShowBalloonTip(timeout);
-
+            // Paint it now: the UI thread may sleep next, as Exit does.
+            Application.DoEvents();
         }
         public  int mxhtspfunc_open()
         {
