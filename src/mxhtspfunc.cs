@@ -287,7 +287,7 @@ namespace MxhtspTray
                         ret = mxhtspfunc_removeDriveByLetter(DrivePath);
                         if (ret)
                         {
-                            msg =String.Format("Disk{0} has been unmounted\n", diskInfoCount);
+                            msg =String.Format("Disk{0} has been unmounted\n", diskNumber);
                             mxhtspfunc_show_ballon_text(@"Info", msg, 3000);
                             // diskNumber comes from the device Index, not the bay; a value of 0 or
                             // above MAX_DISK_NUMBER throws IndexOutOfRange.
@@ -298,7 +298,7 @@ namespace MxhtspTray
                         }
                         else
                         {
-                            msg = String.Format("Disk{0} unmount fail\n", diskInfoCount);
+                            msg = String.Format("Disk{0} unmount fail\n", diskNumber);
                             mxhtspfunc_show_ballon_text(@"Error", msg, 3000);
                             if (gLogEvent[diskNumber - 1])
                             {
