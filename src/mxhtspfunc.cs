@@ -365,6 +365,7 @@ namespace MxhtspTray
             formgui.notifyIconTray.ShowBalloonTip(timeout);
             // Paint it now: the UI thread may sleep next, as Exit does.
             Application.DoEvents();
+
         }
         public  int mxhtspfunc_open()
         {
