@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Threading;
-using System.Windows.Forms;
-using Ini;
 using Xunit;
 using static MxhtspTray.Tests.TestMachine;
 
