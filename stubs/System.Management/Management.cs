@@ -32,11 +32,11 @@ namespace System.Management
 
     public class ManagementObject
     {
-        private readonly Dictionary<string, object> properties = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+        private readonly Dictionary<string, object> properties;
 
         internal ManagementObject(Dictionary<string, object> values)
         {
-            foreach (KeyValuePair<string, object> pair in values) properties[pair.Key] = pair.Value;
+            properties = new Dictionary<string, object>(values, StringComparer.OrdinalIgnoreCase);
         }
 
         public object this[string propertyName]
