@@ -29,6 +29,7 @@ namespace Ini
         
         public string path;
         private const string INI_FILENAME = "MxhtspTray.ini";
+        private const int DEFAULT_SCAN_INTERVAL = 60;
 
         /// <summary>
         /// Settings for one disk bay; flags are true only when the ini value is exactly "YES".
@@ -104,15 +105,15 @@ namespace Ini
             configSettings.CustomProgramDiskUnPlugged = IniReadValue(testDisk, iniFileItems[6]);
             
             configSettings.IsCheckDiskSize = (IniReadValue(testDisk, iniFileItems[7]) == "YES") ? true : false;
-            // An empty or non-numeric value throws FormatException here, and the remaining
-            // settings are left unread.
-            configSettings.DiskUsage = Convert.ToInt32(IniReadValue(testDisk, iniFileItems[8]));
+            // A missing, empty or non-numeric value reads as 0.
+            int.TryParse(IniReadValue(testDisk, iniFileItems[8]), out configSettings.DiskUsage);
             configSettings.IsCustomProgramDiskFull = (IniReadValue(testDisk, iniFileItems[9]) == "YES") ? true : false;
             configSettings.CustomProgramDiskFull = IniReadValue(testDisk, iniFileItems[10]);
             
             // Seconds; PrepareTimer multiplies by 1000, and zero or a negative value is rejected
-            // by the timer.
-            configSettings.ScanInterval = Convert.ToInt32(IniReadValue(testDisk, iniFileItems[11]));
+            // by the timer, so a missing, empty or non-numeric value reads as the default.
+            if (!int.TryParse(IniReadValue(testDisk, iniFileItems[11]), out configSettings.ScanInterval))
+                configSettings.ScanInterval = DEFAULT_SCAN_INTERVAL;
             // ------------ Customer Modified
                     
         }

@@ -35,12 +35,12 @@ namespace MxhtspTray.Tests
         }
 
         [Fact]
-        public void NonNumericDiskUsageThrowsAndLeavesTheRestUnread()
+        public void BlankDiskUsageReadsAsZeroAndBlankScanIntervalAsTheDefaultAndTheRestIsRead()
         {
-            Reset(disk1: "DiskUsage=full\nCustomProgramDiskFull=/bin/true");
+            Reset(disk1: "DiskUsage=\nCustomProgramDiskFull=/bin/true\nScanInterval=");
             IniFile.CONFIG_SETTINGS settings = new IniFile.CONFIG_SETTINGS();
-            Assert.Throws<FormatException>(() => new IniFile(IniPath).IniGetConfigSettings(1, ref settings));
-            Assert.Null(settings.CustomProgramDiskFull);
+            new IniFile(IniPath).IniGetConfigSettings(1, ref settings);
+            Assert.Equal(new object[] { 0, "/bin/true", 60 }, new object[] { settings.DiskUsage, settings.CustomProgramDiskFull, settings.ScanInterval });
         }
 
         static formGUITray UsageCheck(string disk1, int usage)
