@@ -584,9 +584,9 @@ namespace MxhtspTray
 
                 foreach (ManagementObject queryObj in searcher1.Get())
                 {
-                    physicalDiskInfo.Model = queryObj["Model"].ToString();
-                    physicalDiskInfo.SerialNumber = queryObj["SerialNumber"].ToString();
-                    physicalDiskInfo.InterfaceType = queryObj["InterfaceType"].ToString();
+                    physicalDiskInfo.Model = Convert.ToString(queryObj["Model"]);
+                    physicalDiskInfo.SerialNumber = Convert.ToString(queryObj["SerialNumber"]);
+                    physicalDiskInfo.InterfaceType = Convert.ToString(queryObj["InterfaceType"]);
                     physicalDiskInfo.Index = queryObj["Index"].ToString();
 
                     diskInfoList.Add(physicalDiskInfo);

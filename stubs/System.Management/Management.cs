@@ -95,7 +95,8 @@ namespace System.Management
                 string index = Path.GetFileName(file).Substring(4);
                 int number;
                 if (!int.TryParse(index, out number)) continue;
-                Dictionary<string, object> disk = new Dictionary<string, object> { { "Index", (uint)number } };
+                // A property the disk does not report is there with no value, as in WMI.
+                Dictionary<string, object> disk = new Dictionary<string, object> { { "Index", (uint)number }, { "Model", null }, { "SerialNumber", null }, { "InterfaceType", null } };
                 int partition = 0;
                 foreach (string line in File.ReadAllLines(file))
                 {

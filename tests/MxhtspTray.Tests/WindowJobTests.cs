@@ -18,7 +18,7 @@ namespace MxhtspTray.Tests
         {
             Reset(disk1: "LogEvent=YES");
             Disk(1, "BayDisk One", 10, "D:", "F:");
-            Disk(2, "BayDisk Two", 10, "E:");
+            File.WriteAllText(Path.Combine(Bays, "disk2"), "Model=BayDisk Two\nDriveLetter=E:\nUsage=10\n");
             tray = Start(polling: false);
             list = (ListView)Field("listViewTray").GetValue(tray);
         }
