@@ -352,7 +352,7 @@ namespace MxhtspTray
         void GetConfigSetting()
         {
             int diskCount;
-            string filepath = Directory.GetCurrentDirectory();
+            string filepath = AppDomain.CurrentDomain.BaseDirectory;
             string filename = filepath + "\\" + INI_FILENAME;
 
             IniFile iniTest = new IniFile(filename);
@@ -413,6 +413,9 @@ namespace MxhtspTray
 
             UpdateListViewItems();
 
+            // The lists of the last call are replaced below, so they are disposed here.
+            listViewTray.LargeImageList?.Dispose();
+            listViewTray.SmallImageList?.Dispose();
             ImageList smallImageList = new ImageList();
             ImageList viewImageList = new ImageList();
             listViewTray.LargeImageList = viewImageList;
@@ -711,7 +714,7 @@ namespace MxhtspTray
                 
 
 
-                string fileNamePath = Directory.GetCurrentDirectory();
+                string fileNamePath = AppDomain.CurrentDomain.BaseDirectory;
                 string fileName = fileNamePath + "\\" + INI_FILENAME;
 
                 IniFile file = new IniFile(fileName);

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Windows.Forms;
 using Ini;
 
@@ -63,7 +62,7 @@ namespace MxhtspTray
                 { "ScanInterval", numericUpDownScanInterval.Value.ToString() },
             };
 
-            IniFile iniFile = new IniFile(Directory.GetCurrentDirectory() + "\\" + INI_FILENAME);
+            IniFile iniFile = new IniFile(AppDomain.CurrentDomain.BaseDirectory + "\\" + INI_FILENAME);
             for (int i = 0; i < items.GetLength(0); i++)
             {
                 iniFile.IniWriteValue(section, items[i, 0], items[i, 1]);

@@ -156,8 +156,8 @@ namespace MxhtspTray
         }
 
         /// <summary>
-        /// Main polling loop; runs until RequestStop sets _shouldStop and closes the controller
-        /// handle on exit.
+        /// Main polling loop; runs until RequestStop sets _shouldStop, and disposes the timers and
+        /// closes the controller handle on exit.
         /// </summary>
         public void DoWork()
         {
@@ -197,9 +197,8 @@ namespace MxhtspTray
                 System.Threading.Thread.Sleep(1000);
                 try
                 {
-                    // disk_num still holds the last loop value here, so only the highest-numbered
-                    // bay's button is checked.
-                    mxhtspfunc_handle_button_pressed(ret, disk_num);
+                    for (i = 0; i < MAX_DISK_NUMBER; i++)
+                        mxhtspfunc_handle_button_pressed(ret, i + 1);
 
                 }
                 catch (Exception)
@@ -210,6 +209,8 @@ namespace MxhtspTray
                 // Each cycle takes at least two seconds plus any sleeps inside the handlers.
                 System.Threading.Thread.Sleep(1000);
             }
+            foreach (System.Timers.Timer timer in aTimer)
+                timer.Dispose();
             mxhtspfunc_close(ret);
         }
         
@@ -504,8 +505,7 @@ namespace MxhtspTray
                 try
                 {                  
                     hotplug = configSettings.IsCustomProgramDiskPlugged==true? 1:0;
-                    // Console.WriteLine uses {0} placeholders, so %d and %s are printed literally.
-                    Console.WriteLine("Script execution of Disk %d : %s.", num , ((hotplug == 0) ? "Disabled" : "Enabled"));
+                    Console.WriteLine("Script execution of Disk {0} : {1}.", num , ((hotplug == 0) ? "Disabled" : "Enabled"));
                 }
                 catch (Exception)
                 {
@@ -546,7 +546,7 @@ namespace MxhtspTray
                     try
                     {                  
                         hotplug = configSettings.IsCustomProgramDiskUnPlugged==true? 1:0;
-                        Console.WriteLine("Script execution of Disk %d : %s.", num , ((hotplug == 0) ? "Disabled" : "Enabled"));
+                        Console.WriteLine("Script execution of Disk {0} : {1}.", num , ((hotplug == 0) ? "Disabled" : "Enabled"));
                     }
                     catch (Exception)
                     {
@@ -673,7 +673,7 @@ namespace MxhtspTray
             }
             else
             {
-                 iniConfigFile =  System.IO.Directory.GetCurrentDirectory() + "\\" + INI_FILENAME;
+                 iniConfigFile =  AppDomain.CurrentDomain.BaseDirectory + "\\" + INI_FILENAME;
             }
             
             Ini.IniFile iniFile = new Ini.IniFile(iniConfigFile);
@@ -698,10 +698,10 @@ namespace MxhtspTray
             pro.StartInfo.CreateNoWindow = true;
             pro.StartInfo.RedirectStandardOutput = true;
             pro.Start();
-            pro.WaitForExit();
-            // Output is read only after exit, so a program that fills the pipe buffer never exits
-            // and this call hangs.
+            // Output is read before the wait, so a program that fills the pipe buffer can exit.
             string strOuput = pro.StandardOutput.ReadToEnd();
+            pro.WaitForExit();
+            pro.Close();
             return;
         }
         
@@ -717,7 +717,7 @@ namespace MxhtspTray
         public static void mxhtspfunc_changeMountPoint(string szSrcDriveLetter, string szDstDriveLetter)
         {
             
-            string toolPath = System.IO.Directory.GetCurrentDirectory() + @"\ChangeDriveLetter.exe";
+            string toolPath = AppDomain.CurrentDomain.BaseDirectory + @"\ChangeDriveLetter.exe";
 
             Process pro = new Process();
             
@@ -728,8 +728,8 @@ namespace MxhtspTray
             pro.StartInfo.CreateNoWindow = true;
             pro.StartInfo.RedirectStandardOutput = true;
             pro.Start();
-            pro.WaitForExit();
             string strOuput = pro.StandardOutput.ReadToEnd();
+            pro.WaitForExit();
             return;
             
         }
@@ -797,12 +797,11 @@ namespace MxhtspTray
         }
 
         /// <summary>
-        /// Always returns true, whatever the tool's result, so callers always take the success
-        /// path.
+        /// Returns true when the tool exits with 0.
         /// </summary>
         public static bool mxhtspfunc_removeDriveByLetter(string driveLetter)
         {
-            string toolPath = System.IO.Directory.GetCurrentDirectory() + @"\RemoveDriveByLetter.exe";
+            string toolPath = AppDomain.CurrentDomain.BaseDirectory + @"\RemoveDriveByLetter.exe";
 
             Process pro = new Process();
 
@@ -814,9 +813,9 @@ namespace MxhtspTray
             pro.StartInfo.CreateNoWindow = true;
             pro.StartInfo.RedirectStandardOutput = true;
             pro.Start();
-            pro.WaitForExit();
             string strOuput = pro.StandardOutput.ReadToEnd();
-            return true;
+            pro.WaitForExit();
+            return pro.ExitCode == 0;
         }
 
         /// <summary>

@@ -14,17 +14,17 @@ using Xunit;
 namespace MxhtspTray.Tests
 {
     /// <summary>
-    /// Plays the machine for a test: a fresh current folder with MxhtspTray.ini, the bays folder
-    /// and RemoveDriveByLetter.exe, and a tray built as Program.Main builds it.
+    /// Plays the machine for a test: a fresh current folder with the bays folder, MxhtspTray.ini
+    /// beside the program, and a tray built as Program.Main builds it.
     /// </summary>
     static class TestMachine
     {
         const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
         static readonly string Output = AppDomain.CurrentDomain.BaseDirectory;
-        static readonly string ShippedIni = File.ReadAllText(Path.Combine(Output, "MxhtspTray.ini"));
+        static readonly string ShippedIni = File.ReadAllText(Path.Combine(Output, "shipped", "MxhtspTray.ini"));
         public static readonly string Folder = Path.Combine(Path.GetTempPath(), "mxhtsp-tests-" + Process.GetCurrentProcess().Id);
         public static string Bays { get { return Path.Combine(Folder, "bays"); } }
-        public static string IniPath { get { return Path.Combine(Folder, "MxhtspTray.ini"); } }
+        public static string IniPath { get { return Path.Combine(Output, "MxhtspTray.ini"); } }
 
         /// <summary>
         /// The shipped ini with lines "Key=Value" replaced in Disk1 and Disk2; disk 0 only in the
@@ -37,7 +37,6 @@ namespace MxhtspTray.Tests
                 if (Directory.Exists(entry)) Directory.Delete(entry, true); else File.Delete(entry);
             Directory.CreateDirectory(Bays);
             Directory.SetCurrentDirectory(Folder);
-            File.Copy(Path.Combine(Output, "RemoveDriveByLetter.exe"), Path.Combine(Folder, "RemoveDriveByLetter.exe"));
             int disk2At = ShippedIni.IndexOf("[Disk2]");
             File.WriteAllText(IniPath, Override(ShippedIni.Substring(0, disk2At), disk1) + Override(ShippedIni.Substring(disk2At), disk2));
             Field("diskInfo").SetValue(null, new mxhtspfunc.DiskInfo[2]);
@@ -57,12 +56,12 @@ namespace MxhtspTray.Tests
                 model, n, String.Concat(letters.Select(l => "DriveLetter=" + l + "\n")), usage));
         }
 
-        /// <summary>A program that leaves the file Ran(name) behind when it runs.</summary>
-        public static string Script(string name)
+        /// <summary>A program that runs the command first, then leaves the file Ran(name) behind.</summary>
+        public static string Script(string name, string first = "")
         {
             string path = Path.Combine(Folder, name + ".sh");
             Directory.CreateDirectory(Folder);
-            File.WriteAllText(path, "#!/bin/sh\necho ran >> \"$0.ran\"\n");
+            File.WriteAllText(path, "#!/bin/sh\n" + first + "\necho ran >> \"$0.ran\"\n");
             Process.Start("chmod", "+x " + path).WaitForExit();
             return path;
         }

@@ -28,7 +28,7 @@ namespace MxhtspTray.Tests
         [Fact]
         public void PluggingDisksGivesBalloonsRefreshesTheListLogsAndRunsThePluggedProgramWhereSet()
         {
-            Reset(disk1: "LogEvent=YES\nIsCustomProgramDiskPlugged=YES\nCustomProgramDiskPlugged=" + Script("plugged1"),
+            Reset(disk1: "LogEvent=YES\nIsCustomProgramDiskPlugged=YES\nCustomProgramDiskPlugged=" + Script("plugged1", "head -c 100000 /dev/zero"),
                   disk2: "CustomProgramDiskPlugged=" + Script("plugged2"));
             formGUITray tray = Start(polling: true);
             try
@@ -66,19 +66,24 @@ namespace MxhtspTray.Tests
         }
 
         [Fact]
-        public void PressingTheButtonRemovesThePluggedBaysDriveLogsItAndBlinksTheLed()
+        public void PressingTheButtonRemovesThePluggedBaysDrivesLogsThemAndBlinksTheLed()
         {
-            Reset(disk2: "LogEvent=YES");
+            Reset(disk1: "LogEvent=YES", disk2: "LogEvent=YES");
+            Disk(1, "BayDisk One", 10, "D:");
             Disk(2, "BayDisk Two", 10, "E:");
             formGUITray tray = Start(polling: true);
             try
             {
-                WaitForBalloon(tray, "Disk 2 status: unplugged -> plugged");
-                File.WriteAllText(Path.Combine(Bays, "button2"), "");
+                Assert.True(WaitFor(() => Log().Contains(" Disk 2 status: unplugged -> plugged")));
+                Disk(1, "BayDisk One", 10, "G:");
+                File.WriteAllText(Path.Combine(Bays, "button1"), "");
+                WaitForBalloon(tray, "Disk1 unmount fail\n");
                 Assert.True(WaitFor(() => !File.Exists(Path.Combine(Bays, "disk2"))));
                 WaitForBalloon(tray, "Disk2 has been unmounted\n");
+                Assert.Contains(" Disk1 unmount fail", Log());
                 Assert.Contains(" Disk2 has been unmounted", Log());
-                Assert.True(WaitFor(() => Led0() == "010010010010"));
+                Assert.True(File.Exists(Path.Combine(Bays, "disk1")));
+                Assert.True(WaitFor(() => Led0() == "010010010010010010010010"));
                 WaitForBalloon(tray, "Disk 2 status: plugged -> unplugged");
             }
             finally { Stop(tray); }
