@@ -109,7 +109,6 @@ namespace MxhtspTray.Tests
         {
             Thread thread = (Thread)Field("mxhtspThread").GetValue(Polling(tray));
             if (thread.IsAlive) Polling(tray).mxhtspfunc_threadStop();
-            foreach (System.Timers.Timer timer in (System.Timers.Timer[])Field("aTimer").GetValue(null)) timer.Enabled = false;
             tray.notifyIconTray.Visible = false;
             tray.Dispose();
         }
