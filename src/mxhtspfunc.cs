@@ -462,9 +462,9 @@ namespace MxhtspTray
             ret = mxhtspapi.mxhtsp_is_disk_plugged(fd, num);
 
             // Case A.1: Disk changed from unplugged to plugged
-            if (ret == 1 && diskInfo[num - 1].plugged == 0)
+            if (ret == 1 && diskInfo[num - 1].plugged == DISK_STATUS_UNPLUGGED)
             {
-                diskInfo[num - 1].plugged = 1;
+                diskInfo[num - 1].plugged = DISK_STATUS_PLUGGED;
                 msg = String.Format("Disk {0} status: unplugged -> plugged", num);
                 
                 mxhtspfunc_show_ballon_text(@"Info", msg, 3000);
@@ -521,14 +521,14 @@ namespace MxhtspTray
 
             }
             // Case A.2: Disk changed from plugged to unplugged 
-            if (ret == 0 && diskInfo[num - 1].plugged == 1)
+            if (ret == 0 && diskInfo[num - 1].plugged == DISK_STATUS_PLUGGED)
             {
 
                 msg = String.Format("Disk {0} status: plugged -> unplugged", num);
                 mxhtspfunc_show_ballon_text(@"Info", msg, 3000);
                 // State is cleared before the refresh and logging, so an exception below does not
                 // replay this transition.
-                diskInfo[num - 1].plugged = 0;
+                diskInfo[num - 1].plugged = DISK_STATUS_UNPLUGGED;
                               
                 // Refresh device info
                 formgui.RefreshListView();
@@ -760,7 +760,7 @@ namespace MxhtspTray
 
             // CreateFile signals failure with -1, not 0, so a failed open still reaches
             // DeviceIoControl, which then fails and leaves -1.
-            if (hDevice.ToInt32() != 0)
+            if (hDevice.ToInt32() != INVALID_HANDLE_VALUE)
             {
                 SDN = new STORAGE_DEVICE_NUMBER();
                 Size = Marshal.SizeOf(SDN);
