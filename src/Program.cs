@@ -27,7 +27,7 @@ namespace MxhtspTray
                 Application.SetCompatibleTextRenderingDefault(false);
 
 
-                formGUITray t1 = new formGUITray();
+                new formGUITray();
                 // Run with no main form loops until Application.Exit is called. The tray form must
                 // be built first so its handlers are live inside the loop.
                 Application.Run();

@@ -393,16 +393,6 @@ namespace MxhtspTray
 
         void CreateListView()
         {
-            ListViewItem[] myitems = new ListViewItem[8];
-            
-            int diskCount = 0;
-            int diskIndex2 = 0;
-            string logicalDiskinfo;
-            string totalDiskSizeinfo;
-            string freeSpaceinfo;
-            int diskIndex ;
-            
-
             listView_init();
 
             listViewTray.Columns.Add("Log", 50, HorizontalAlignment.Left);
@@ -430,13 +420,11 @@ namespace MxhtspTray
             ListViewItem[] myitems = new ListViewItem[8];
             
             int diskCount = 0;
-            int diskIndex2 = 0;
             string logicalDiskinfo;
             string totalDiskSizeinfo;
             string freeSpaceinfo;
             int diskIndex;
             int diskIndex3 = 1;
-            int diskIndex4 = 1;
 
             // Clear the list.
             for (int i = listViewTray.Items.Count - 1; i >= 0; i--)
@@ -452,13 +440,11 @@ namespace MxhtspTray
             for (int j = 0; j < diskCount; j++)  // for each PhysicalDisk
             {
                 diskIndex3 = j+1;
-                diskIndex4 = Convert.ToInt32( diskInfoList[diskIndex3].Index); 
                 
                 myitems[j] = new ListViewItem();
 
                 myitems[j].Checked = configSettingArray[j].LogEvent;
                 myitems[j].SubItems.Add(diskInfoList[diskIndex3].Model);
-                diskIndex2 = 0;
                 logicalDiskinfo = String.Empty;
                 logicalDiskinfo = "(";
                 for (diskIndex = 0; diskIndex < diskInfoList[diskIndex3].LogicDisks.Count; diskIndex++)

@@ -271,7 +271,7 @@ namespace MxhtspTray
                 }
                 else
                 {
-                    diskInfoCount = Convert.ToInt32(formgui.diskInfoList.Count - 1);
+                    diskInfoCount = formgui.diskInfoList.Count - 1;
                 }
                 
                 diskNumber = Convert.ToInt32(formgui.diskInfoList[diskInfoCount].Index);
@@ -415,13 +415,8 @@ namespace MxhtspTray
         public  void mxhtspfunc_handle_button_pressed(int fd, int num)
         {
             int ret = 0;
-            int btn_time_accum = diskInfo[num - 1].btn_time_accum;
-            int btn_swtich_pressed = diskInfo[num - 1].btn_swtich_pressed;
-            int btn_last_pressed = diskInfo[num - 1].btn_last_pressed;
 
             string msg = " ";
-            string DrivePath = DRIVE_LETTER_SRC_DISK;
-            bool ret2 = true;
 
             // Return -1 is a command error and 0 means pressed; any other value is treated as not
             // pressed.
@@ -429,7 +424,7 @@ namespace MxhtspTray
             // Case XXX: Error while sending command
             if (ret == -1)
             {
-                msg = String.Format("Error : Invalid handle");
+                msg = "Error : Invalid handle";
                 mxhtspfunc_show_ballon_text(@"Error", msg, 3000);
                 return;
             }
@@ -438,7 +433,7 @@ namespace MxhtspTray
             if (ret == 0)
             {
                 // Evacuate
-                msg = String.Format("Button is pressed");
+                msg = "Button is pressed";
                 mxhtspfunc_show_ballon_text(@"Info", msg, 3000);
 
                 // Wait for 1 second to allow on going application to finish
@@ -453,10 +448,8 @@ namespace MxhtspTray
         {
             int ret;
             int hotplug = 0;
-            char[] diskName = new char[64];
             string msg;
             int diskNumber = 0;
-            int existingMountPoint = 0;
             Ini.IniFile.CONFIG_SETTINGS configSettings = new Ini.IniFile.CONFIG_SETTINGS();
 
             ret = mxhtspapi.mxhtsp_is_disk_plugged(fd, num);
@@ -570,9 +563,7 @@ namespace MxhtspTray
             string msg;
             int checkDiskSize = 0;
             int existingDriveSizeMB = 0;
-            int diskLocation;
             int led_on = 0;
-            int existingMountPoint = 0;
             string szDrive;
             int diskNumber = 0;
             string configFilePath = string.Empty;
@@ -605,7 +596,7 @@ namespace MxhtspTray
                             {
                                 // MessageBox.Show blocks this timer thread, and the lock, until
                                 // dismissed.
-                                MessageBox.Show(String.Format("Execute user program"));
+                                MessageBox.Show("Execute user program");
                             
                                 try
                                 {
@@ -613,12 +604,12 @@ namespace MxhtspTray
                                 }
                                 catch (Exception)
                                 {
-                                    MessageBox.Show(String.Format("mxhtspfunc_executeProgram fail"));
+                                    MessageBox.Show("mxhtspfunc_executeProgram fail");
                                 }
                             }
                             else
                             {
-                                msg = String.Format("Use system default action");
+                                msg = "Use system default action";
                                 mxhtspfunc_show_ballon_text(@"Info", msg, 3000);
                                 try
                                 {
@@ -627,7 +618,7 @@ namespace MxhtspTray
                                 }
                                 catch (Exception)
                                 {
-                                    msg = String.Format("mxhtspfunc_displayLed fail");
+                                    msg = "mxhtspfunc_displayLed fail";
                                     mxhtspfunc_show_ballon_text(@"Info", msg, 3000);
                                 }
                             }
@@ -699,7 +690,7 @@ namespace MxhtspTray
             pro.StartInfo.RedirectStandardOutput = true;
             pro.Start();
             // Output is read before the wait, so a program that fills the pipe buffer can exit.
-            string strOuput = pro.StandardOutput.ReadToEnd();
+            pro.StandardOutput.ReadToEnd();
             pro.WaitForExit();
             pro.Close();
             return;
@@ -728,7 +719,7 @@ namespace MxhtspTray
             pro.StartInfo.CreateNoWindow = true;
             pro.StartInfo.RedirectStandardOutput = true;
             pro.Start();
-            string strOuput = pro.StandardOutput.ReadToEnd();
+            pro.StandardOutput.ReadToEnd();
             pro.WaitForExit();
             return;
             
@@ -741,7 +732,6 @@ namespace MxhtspTray
         public static int mxhtspfunc_getDeviceNumber(string DevicePath)
         {
             int DeviceNumber = -1;
-            string tmp1 = DevicePath;
             IntPtr hDevice;
             int returned;
             STORAGE_DEVICE_NUMBER SDN;
@@ -749,7 +739,7 @@ namespace MxhtspTray
             IntPtr pSDN;
 
             // open device
-            hDevice = CreateFile(tmp1.TrimEnd(new char[] { '\\' }),
+            hDevice = CreateFile(DevicePath.TrimEnd(new char[] { '\\' }),
                 0,
                 0,
                 IntPtr.Zero,
@@ -768,7 +758,7 @@ namespace MxhtspTray
                 if (DeviceIoControl(hDevice, IOCTL_STORAGE_GET_DEVICE_NUMBER, IntPtr.Zero, 0, pSDN, Size, out returned, IntPtr.Zero))
                 {
                     SDN = (STORAGE_DEVICE_NUMBER)Marshal.PtrToStructure(pSDN, typeof(STORAGE_DEVICE_NUMBER));
-                    DeviceNumber = (((int)SDN.DeviceType) << 8) + (int)SDN.DeviceNumber;
+                    DeviceNumber = (SDN.DeviceType << 8) + SDN.DeviceNumber;
                 }
                 Marshal.FreeHGlobal(pSDN);
                 CloseHandle(hDevice);
@@ -813,7 +803,7 @@ namespace MxhtspTray
             pro.StartInfo.CreateNoWindow = true;
             pro.StartInfo.RedirectStandardOutput = true;
             pro.Start();
-            string strOuput = pro.StandardOutput.ReadToEnd();
+            pro.StandardOutput.ReadToEnd();
             pro.WaitForExit();
             return pro.ExitCode == 0;
         }

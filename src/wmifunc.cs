@@ -69,7 +69,7 @@ namespace MxhtspTray
                 if (szDriveLetter.CompareTo(strRawDriveLetter) == 0)
                 {
                     Console.WriteLine("Matched Device\n");
-                    strDiskNumber = String.Copy(strRawDiskNumber);
+                    strDiskNumber = strRawDiskNumber;
                 }
             }
             
@@ -113,7 +113,7 @@ namespace MxhtspTray
                     if (strDiskNumber.CompareTo(strRawDiskNumber) == 0)
                     {
                         Console.WriteLine("Matched Disk Number\n");
-                        strCurrentPhysicalName = String.Copy(strRawPhysicalName);
+                        strCurrentPhysicalName = strRawPhysicalName;
                     }
                         
                 }

@@ -80,7 +80,7 @@ namespace Ini
             // Values longer than 254 characters are cut off by the 255-character buffer; a missing
             // key returns an empty string.
             StringBuilder temp = new StringBuilder(255);
-            int i = GetPrivateProfileString(Section, Key, "", temp, 255, this.path);
+            GetPrivateProfileString(Section, Key, "", temp, 255, this.path);
             return temp.ToString();
         }
 
