@@ -36,7 +36,7 @@ namespace MxhtspTray
                                             "CustomProgramDiskUnPlugged", "CustomProgramDiskFull", "ScanInterval" };
 
         const int MAX_DISK_NUMBER = 2;
-        int s_SystemMenuHandle = 0;
+        int systemMenuHandle = 0;
 
         //userdefinded variable
         int diskCount = 0;
@@ -226,15 +226,15 @@ namespace MxhtspTray
         private void cmdDisableX_Click (object sender, System.EventArgs e)
         {
             // GET HANDLE TO SYSTEM MENU AND DELETE "CLOSE" MENU ITEM (CLOSE MENU ITEM IS AT POSITION 6 OF SYSTEM MENU)
-            s_SystemMenuHandle = GetSystemMenu (this.Handle, false);
-            DeleteMenu (s_SystemMenuHandle, 6, 0x00000400);
+            systemMenuHandle = GetSystemMenu (this.Handle, false);
+            DeleteMenu (systemMenuHandle, 6, 0x00000400);
         }
 
         private void cmdEnableX_Click (object sender, System.EventArgs e)
         {
             // RESET SYSTEM MENU TO RESTORE "CLOSE" MENU ITEM
-            s_SystemMenuHandle = GetSystemMenu (this.Handle, true);
-            DeleteMenu (s_SystemMenuHandle, 6, 0x00000400);
+            systemMenuHandle = GetSystemMenu (this.Handle, true);
+            DeleteMenu (systemMenuHandle, 6, 0x00000400);
         }
 
         void formGUITray_Resize(object sender, EventArgs e)
@@ -351,11 +351,11 @@ namespace MxhtspTray
 
         void GetConfigSetting()
         {
-            int diskCount;
+            int diskNumber;
             string filepath = AppDomain.CurrentDomain.BaseDirectory;
             string filename = filepath + "\\" + INI_FILENAME;
 
-            IniFile iniTest = new IniFile(filename);
+            IniFile configFile = new IniFile(filename);
             
             IniFile.CONFIG_SETTINGS configSetting;
             configSetting = default(IniFile.CONFIG_SETTINGS);
@@ -363,11 +363,11 @@ namespace MxhtspTray
             for (int i = 0; i < MAX_DISK_NUMBER; i++)  
             {
                 
-                diskCount = i + 1;
+                diskNumber = i + 1;
                 
                 configSettingArray[i] = default(IniFile.CONFIG_SETTINGS);
 
-                iniTest.IniGetConfigSettings(diskCount, ref configSetting);
+                configFile.IniGetConfigSettings(diskNumber, ref configSetting);
                 configSettingArray[i] = configSetting;
             }
         }
@@ -424,7 +424,7 @@ namespace MxhtspTray
             string totalDiskSizeinfo;
             string freeSpaceinfo;
             int diskIndex;
-            int diskIndex3 = 1;
+            int diskPosition = 1;
 
             // Clear the list.
             for (int i = listViewTray.Items.Count - 1; i >= 0; i--)
@@ -439,17 +439,17 @@ namespace MxhtspTray
 
             for (int j = 0; j < diskCount; j++)  // for each PhysicalDisk
             {
-                diskIndex3 = j+1;
+                diskPosition = j+1;
                 
                 myitems[j] = new ListViewItem();
 
                 myitems[j].Checked = configSettingArray[j].LogEvent;
-                myitems[j].SubItems.Add(diskInfoList[diskIndex3].Model);
+                myitems[j].SubItems.Add(diskInfoList[diskPosition].Model);
                 logicalDiskinfo = String.Empty;
                 logicalDiskinfo = "(";
-                for (diskIndex = 0; diskIndex < diskInfoList[diskIndex3].LogicDisks.Count; diskIndex++)
+                for (diskIndex = 0; diskIndex < diskInfoList[diskPosition].LogicDisks.Count; diskIndex++)
                 {
-                    logicalDiskinfo += diskInfoList[diskIndex3].LogicDisks[diskIndex].DriveLetter;
+                    logicalDiskinfo += diskInfoList[diskPosition].LogicDisks[diskIndex].DriveLetter;
                     logicalDiskinfo += " ";
                 }
                 logicalDiskinfo += ")";
@@ -457,9 +457,9 @@ namespace MxhtspTray
 
                 totalDiskSizeinfo = String.Empty;
                 totalDiskSizeinfo = "(";
-                for (diskIndex = 0; diskIndex < diskInfoList[diskIndex3].LogicDisks.Count; diskIndex++)
+                for (diskIndex = 0; diskIndex < diskInfoList[diskPosition].LogicDisks.Count; diskIndex++)
                 {
-                    totalDiskSizeinfo += GetTotalDiskSpace(diskInfoList[diskIndex3].LogicDisks[diskIndex].DriveLetter + "\\");
+                    totalDiskSizeinfo += GetTotalDiskSpace(diskInfoList[diskPosition].LogicDisks[diskIndex].DriveLetter + "\\");
                     totalDiskSizeinfo += "MB";
                     totalDiskSizeinfo += " ";
                 }
@@ -469,9 +469,9 @@ namespace MxhtspTray
 
                 freeSpaceinfo = String.Empty;
                 freeSpaceinfo = "(";
-                for (diskIndex = 0; diskIndex < diskInfoList[diskIndex3].LogicDisks.Count; diskIndex++)
+                for (diskIndex = 0; diskIndex < diskInfoList[diskPosition].LogicDisks.Count; diskIndex++)
                 {
-                    freeSpaceinfo += GetTotalFreeSpace(diskInfoList[diskIndex3].LogicDisks[diskIndex].DriveLetter + "\\");    
+                    freeSpaceinfo += GetTotalFreeSpace(diskInfoList[diskPosition].LogicDisks[diskIndex].DriveLetter + "\\");    
                     freeSpaceinfo += "MB";
                     freeSpaceinfo += " ";
                 }
@@ -569,9 +569,9 @@ namespace MxhtspTray
 
             try
             {
-                ManagementObjectSearcher searcher1 = new ManagementObjectSearcher ("root\\CIMV2", "SELECT * FROM Win32_DiskDrive");
+                ManagementObjectSearcher diskDriveSearcher = new ManagementObjectSearcher ("root\\CIMV2", "SELECT * FROM Win32_DiskDrive");
 
-                foreach (ManagementObject queryObj in searcher1.Get())
+                foreach (ManagementObject queryObj in diskDriveSearcher.Get())
                 {
                     physicalDiskInfo.Model = Convert.ToString(queryObj["Model"]);
                     physicalDiskInfo.SerialNumber = Convert.ToString(queryObj["SerialNumber"]);
@@ -605,9 +605,9 @@ namespace MxhtspTray
 
             try
             {
-                ManagementObjectSearcher searcher2 = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_LogicalDiskToPartition");
+                ManagementObjectSearcher partitionSearcher = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_LogicalDiskToPartition");
 
-                foreach (ManagementObject queryObj in searcher2.Get())
+                foreach (ManagementObject queryObj in partitionSearcher.Get())
                 {
                     string Antecedent = queryObj["Antecedent"].ToString();
                     var split_Antecedent = Antecedent.Split(new char[] { '#', ',', '"' });
@@ -690,7 +690,7 @@ namespace MxhtspTray
 
         private void btnApplyLog_Click(object sender, EventArgs e)
         {
-            int diskCount;
+            int diskPosition;
             int diskIndex = 0;
             string strdiskIndex;
             System.Windows.Forms.DialogResult result = System.Windows.Forms.MessageBox.Show("It will apply the settings and take effect at next program start, are you sure?", "Confirm", MessageBoxButtons.YesNo);
@@ -707,8 +707,8 @@ namespace MxhtspTray
 
                 for (int i = 0; i < listViewTray.Items.Count; i++)    
                 {
-                    diskCount = i + 1;
-                    diskIndex = Convert.ToInt32(diskInfoList[diskCount].Index);
+                    diskPosition = i + 1;
+                    diskIndex = Convert.ToInt32(diskInfoList[diskPosition].Index);
                     
                     strdiskIndex = string.Format("Disk{0}", diskIndex);
 

@@ -93,7 +93,7 @@ namespace MxhtspTray
             "ScanInterval", 
         };
 
-        private static System.Timers.Timer[] aTimer;
+        private static System.Timers.Timer[] diskTimers;
         object thisLock = new Object();
         private System.Threading.Thread mxhtspThread;
         private logfunction logFunction = new logfunction();
@@ -209,7 +209,7 @@ namespace MxhtspTray
                 // Each cycle takes at least two seconds plus any sleeps inside the handlers.
                 System.Threading.Thread.Sleep(1000);
             }
-            foreach (System.Timers.Timer timer in aTimer)
+            foreach (System.Timers.Timer timer in diskTimers)
                 timer.Dispose();
             mxhtspfunc_close(ret);
         }
@@ -222,15 +222,15 @@ namespace MxhtspTray
         {
             int diskIndex;
             
-            aTimer = new System.Timers.Timer[diskCount];
+            diskTimers = new System.Timers.Timer[diskCount];
 
             for (diskIndex = 0 ; diskIndex < diskCount; diskIndex++)
             {
-                aTimer[diskIndex] = new System.Timers.Timer();
-                aTimer[diskIndex].Elapsed += new ElapsedEventHandler(OnTimedEvent);
+                diskTimers[diskIndex] = new System.Timers.Timer();
+                diskTimers[diskIndex].Elapsed += new ElapsedEventHandler(OnTimedEvent);
                 // ScanInterval is seconds, e.g. 30 gives an interval of 30000 ms.
-                aTimer[diskIndex].Interval = (formgui.configSettingArray[diskIndex].ScanInterval)*1000;
-                aTimer[diskIndex].Enabled = true;
+                diskTimers[diskIndex].Interval = (formgui.configSettingArray[diskIndex].ScanInterval)*1000;
+                diskTimers[diskIndex].Enabled = true;
             }
         }
 
@@ -251,8 +251,8 @@ namespace MxhtspTray
             int diskNumberIndex;
             bool isCutomProgramEnable;
             int diskNumber = 0;
-            int nIndex = 0;
-            int diskInfoCount = 0;
+            int ledIndex = 0;
+            int diskPosition = 0;
             
             Ini.IniFile.CONFIG_SETTINGS configSettings = new Ini.IniFile.CONFIG_SETTINGS();
 
@@ -267,14 +267,14 @@ namespace MxhtspTray
                 // bay number; an empty list makes the index -1 and throws.
                 if (diskNumberIndex < formgui.diskInfoList.Count)
                 {
-                    diskInfoCount = diskNumberIndex;
+                    diskPosition = diskNumberIndex;
                 }
                 else
                 {
-                    diskInfoCount = formgui.diskInfoList.Count - 1;
+                    diskPosition = formgui.diskInfoList.Count - 1;
                 }
                 
-                diskNumber = Convert.ToInt32(formgui.diskInfoList[diskInfoCount].Index);
+                diskNumber = Convert.ToInt32(formgui.diskInfoList[diskPosition].Index);
 
                 isCutomProgramEnable = formgui.configSettingArray[k].IsCustomProgramButtonPressed;
 
@@ -283,7 +283,7 @@ namespace MxhtspTray
                     if (!isCutomProgramEnable)
                     {
                         // Only the first logical disk of the device is removed.
-                        DrivePath = formgui.diskInfoList[diskInfoCount].LogicDisks[0].DriveLetter;
+                        DrivePath = formgui.diskInfoList[diskPosition].LogicDisks[0].DriveLetter;
 
                         ret = mxhtspfunc_removeDriveByLetter(DrivePath);
                         if (ret)
@@ -306,7 +306,7 @@ namespace MxhtspTray
                                 logFunction.Write(msg);
                             }
                         }
-                        mxhtspfunc_displayLed(fd, nIndex, 3, 1000);
+                        mxhtspfunc_displayLed(fd, ledIndex, 3, 1000);
   
                     }
                     else
@@ -314,7 +314,7 @@ namespace MxhtspTray
                         // Blocks until the program exits, so the LED blink and the rest of the
                         // polling wait on it.
                         mxhtspfunc_executeProgram(configSettings.CustomProgramButtonPressed, null);
-                        mxhtspfunc_displayLed(fd, nIndex, 3, 1000);
+                        mxhtspfunc_displayLed(fd, ledIndex, 3, 1000);
                         if (gLogEvent[diskNumber - 1])
                         {
                             msg = String.Format("Execute custom program : {0}\n", configSettings.CustomProgramButtonPressed);
@@ -563,7 +563,7 @@ namespace MxhtspTray
             string msg;
             int checkDiskSize = 0;
             int existingDriveSizeMB = 0;
-            int led_on = 0;
+            int ledIndex = 0;
             string szDrive;
             int diskNumber = 0;
             string configFilePath = string.Empty;
@@ -614,7 +614,7 @@ namespace MxhtspTray
                                 try
                                 {
 
-                                    mxhtspfunc_displayLed(fd, led_on, 1, 1000);
+                                    mxhtspfunc_displayLed(fd, ledIndex, 1, 1000);
                                 }
                                 catch (Exception)
                                 {
@@ -814,11 +814,11 @@ namespace MxhtspTray
         /// </summary>
         public static int DispatchDiskFunction(string szDriveLetter)
         {
-            int szSCSIPortNumber = 0;
+            int SCSIPortNumber = 0;
 
-            GetSCSIPort(szDriveLetter, ref szSCSIPortNumber);
+            GetSCSIPort(szDriveLetter, ref SCSIPortNumber);
 
-            switch (szSCSIPortNumber)
+            switch (SCSIPortNumber)
             {
                 case DISK_SCSI_PORT_CF:
                     CheckCFMountPoint(szDriveLetter);
@@ -832,12 +832,12 @@ namespace MxhtspTray
                 default:
                     break;
             }
-            return szSCSIPortNumber;
+            return SCSIPortNumber;
         }
 
-        public  static int GetSCSIPort(string szDriveLetter, ref int szSCSIPortNumber)
+        public  static int GetSCSIPort(string szDriveLetter, ref int SCSIPortNumber)
         {
-            szSCSIPortNumber = wmifunc.WMIGetSCSIPort(szDriveLetter);
+            SCSIPortNumber = wmifunc.WMIGetSCSIPort(szDriveLetter);
             return 0;
         }
 
@@ -867,7 +867,7 @@ namespace MxhtspTray
 
             for (i = 0; i < MAX_DISK_NUMBER; i++)
             {
-                if (source == aTimer[i])
+                if (source == diskTimers[i])
                 {
                     if (diskInfo[i].plugged == DISK_STATUS_PLUGGED)
                     {

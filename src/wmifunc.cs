@@ -25,7 +25,7 @@ namespace MxhtspTray
             String strRawDiskNumber = null;
             String strRawDriveLetter = null;
             String strRawPhysicalName = null;
-            String strRawSCSINumber = null;
+            String strRawDiskDriveName = null;
             String strCurrentPhysicalName = null;
             String strDiskNumber = null;
             String strStrippedPhysicalName = null;
@@ -142,13 +142,13 @@ namespace MxhtspTray
                     // Removing 7 characters strips the escaped prefix: "\\\\.\\PHYSICALDRIVE0"
                     // becomes "PHYSICALDRIVE0".
                     strStrippedPhysicalName = strCurrentPhysicalName.Remove(0, 7);
-                    strRawSCSINumber = d["Name"].ToString();
+                    strRawDiskDriveName = d["Name"].ToString();
                     // Name holds the unescaped "\\.\PHYSICALDRIVE0", so removing 4 characters also
                     // gives "PHYSICALDRIVE0" and both sides compare equal.
-                    strRawSCSINumber = strRawSCSINumber.Remove(0, 4);
+                    strRawDiskDriveName = strRawDiskDriveName.Remove(0, 4);
 
                     Console.WriteLine("currentPhysicalName : {0}", strStrippedPhysicalName);
-                    Console.WriteLine("rawSCSINumber : {0}", strRawSCSINumber);
+                    Console.WriteLine("rawSCSINumber : {0}", strRawDiskDriveName);
 
                 }
                 catch (System.Exception ex)
@@ -159,7 +159,7 @@ namespace MxhtspTray
 
                 try
                 {
-                    if (strStrippedPhysicalName.CompareTo(strRawSCSINumber) == 0)
+                    if (strStrippedPhysicalName.CompareTo(strRawDiskDriveName) == 0)
                     {
                         Console.WriteLine("Matched Physical Name\n");
 

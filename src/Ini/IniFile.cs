@@ -87,32 +87,32 @@ namespace Ini
         //Read INI setting
         public void IniGetConfigSettings(int diskNumber, ref CONFIG_SETTINGS configSettings)
         {
-            string testDisk = String.Format("Disk{0}", diskNumber);
+            string section = String.Format("Disk{0}", diskNumber);
 
             // Comparison is case-sensitive, so "yes" or "Yes" reads as false.
-            configSettings.LogEvent = (IniReadValue(testDisk, "LogEvent") == "YES") ? true : false;
+            configSettings.LogEvent = (IniReadValue(section, "LogEvent") == "YES") ? true : false;
 
             // ------------ Customer Modified
-            configSettings.DriveLetter = IniReadValue(testDisk, iniFileItems[0]);
+            configSettings.DriveLetter = IniReadValue(section, iniFileItems[0]);
             
-            configSettings.IsCustomProgramButtonPressed = (IniReadValue(testDisk, iniFileItems[1]) == "YES") ? true : false;
-            configSettings.CustomProgramButtonPressed = IniReadValue(testDisk, iniFileItems[2]);
+            configSettings.IsCustomProgramButtonPressed = (IniReadValue(section, iniFileItems[1]) == "YES") ? true : false;
+            configSettings.CustomProgramButtonPressed = IniReadValue(section, iniFileItems[2]);
             
-            configSettings.IsCustomProgramDiskPlugged = (IniReadValue(testDisk, iniFileItems[3]) == "YES") ? true : false;
-            configSettings.CustomPogramDiskPlugged = IniReadValue(testDisk, iniFileItems[4]);
+            configSettings.IsCustomProgramDiskPlugged = (IniReadValue(section, iniFileItems[3]) == "YES") ? true : false;
+            configSettings.CustomPogramDiskPlugged = IniReadValue(section, iniFileItems[4]);
             
-            configSettings.IsCustomProgramDiskUnPlugged = (IniReadValue(testDisk, iniFileItems[5]) == "YES") ? true : false;
-            configSettings.CustomProgramDiskUnPlugged = IniReadValue(testDisk, iniFileItems[6]);
+            configSettings.IsCustomProgramDiskUnPlugged = (IniReadValue(section, iniFileItems[5]) == "YES") ? true : false;
+            configSettings.CustomProgramDiskUnPlugged = IniReadValue(section, iniFileItems[6]);
             
-            configSettings.IsCheckDiskSize = (IniReadValue(testDisk, iniFileItems[7]) == "YES") ? true : false;
+            configSettings.IsCheckDiskSize = (IniReadValue(section, iniFileItems[7]) == "YES") ? true : false;
             // A missing, empty or non-numeric value reads as 0.
-            int.TryParse(IniReadValue(testDisk, iniFileItems[8]), out configSettings.DiskUsage);
-            configSettings.IsCustomProgramDiskFull = (IniReadValue(testDisk, iniFileItems[9]) == "YES") ? true : false;
-            configSettings.CustomProgramDiskFull = IniReadValue(testDisk, iniFileItems[10]);
+            int.TryParse(IniReadValue(section, iniFileItems[8]), out configSettings.DiskUsage);
+            configSettings.IsCustomProgramDiskFull = (IniReadValue(section, iniFileItems[9]) == "YES") ? true : false;
+            configSettings.CustomProgramDiskFull = IniReadValue(section, iniFileItems[10]);
             
             // Seconds; PrepareTimer multiplies by 1000, and zero or a negative value is rejected
             // by the timer, so a missing, empty or non-numeric value reads as the default.
-            if (!int.TryParse(IniReadValue(testDisk, iniFileItems[11]), out configSettings.ScanInterval))
+            if (!int.TryParse(IniReadValue(section, iniFileItems[11]), out configSettings.ScanInterval))
                 configSettings.ScanInterval = DEFAULT_SCAN_INTERVAL;
             // ------------ Customer Modified
                     
