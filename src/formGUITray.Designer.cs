@@ -284,7 +284,7 @@ namespace MxhtspTray
             }
             try
             {
-                mxhtspFunc.mxhtsptfunc_threadStart();
+                mxhtspFunc.mxhtspfunc_threadStart();
             }
             catch (Exception ex)
             {

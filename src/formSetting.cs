@@ -28,7 +28,7 @@ namespace MxhtspTray
             checkBoxButtonPressed.Checked = configSettings.IsCustomProgramButtonPressed;
             textBoxButtonPressed.Text = configSettings.CustomProgramButtonPressed;
             checkBoxDiskPlugged.Checked = configSettings.IsCustomProgramDiskPlugged;
-            textBoxDiskPlugged.Text = configSettings.CustomPogramDiskPlugged;
+            textBoxDiskPlugged.Text = configSettings.CustomProgramDiskPlugged;
             checkBoxDiskUnPlugged.Checked = configSettings.IsCustomProgramDiskUnPlugged;
             textBoxDiskUnPlugged.Text = configSettings.CustomProgramDiskUnPlugged;
             checkBoxCheckDiskUsage.Checked = configSettings.IsCheckDiskSize;

@@ -52,7 +52,7 @@ namespace MxhtspTray
         {
             public int plugged;
             public int btn_last_pressed;
-            public int btn_swtich_pressed;
+            public int btn_switch_pressed;
             public int btn_time_accum;
             public int led_on;
             public int led_warn; //0: OFF, 1: Warn
@@ -249,7 +249,7 @@ namespace MxhtspTray
             string DrivePath = " ";
             bool ret = true;
             int diskNumberIndex;
-            bool isCutomProgramEnable;
+            bool isCustomProgramEnabled;
             int diskNumber = 0;
             int ledIndex = 0;
             int diskPosition = 0;
@@ -276,11 +276,11 @@ namespace MxhtspTray
                 
                 diskNumber = Convert.ToInt32(formgui.diskInfoList[diskPosition].Index);
 
-                isCutomProgramEnable = formgui.configSettingArray[k].IsCustomProgramButtonPressed;
+                isCustomProgramEnabled = formgui.configSettingArray[k].IsCustomProgramButtonPressed;
 
                 if (diskInfo[k].plugged == DISK_STATUS_PLUGGED)
                 {
-                    if (!isCutomProgramEnable)
+                    if (!isCustomProgramEnabled)
                     {
                         // Only the first logical disk of the device is removed.
                         DrivePath = formgui.diskInfoList[diskPosition].LogicDisks[0].DriveLetter;
@@ -289,7 +289,7 @@ namespace MxhtspTray
                         if (ret)
                         {
                             msg =String.Format("Disk{0} has been unmounted\n", diskNumber);
-                            mxhtspfunc_show_ballon_text(@"Info", msg, 3000);
+                            mxhtspfunc_show_balloon_text(@"Info", msg, 3000);
                             // diskNumber comes from the device Index, not the bay; a value of 0 or
                             // above MAX_DISK_NUMBER throws IndexOutOfRange.
                             if (gLogEvent[diskNumber - 1])
@@ -300,7 +300,7 @@ namespace MxhtspTray
                         else
                         {
                             msg = String.Format("Disk{0} unmount fail\n", diskNumber);
-                            mxhtspfunc_show_ballon_text(@"Error", msg, 3000);
+                            mxhtspfunc_show_balloon_text(@"Error", msg, 3000);
                             if (gLogEvent[diskNumber - 1])
                             {
                                 logFunction.Write(msg);
@@ -328,12 +328,12 @@ namespace MxhtspTray
 
         // --------- Detail implementation of each function
 
-        public void mxhtsptfunc_threadStart()
+        public void mxhtspfunc_threadStart()
         {
             // The 3 second sleep lets the start balloon show before polling begins, and it blocks
             // the caller for that time.
             mxhtspThread = new System.Threading.Thread(new System.Threading.ThreadStart(DoWork));
-            mxhtspfunc_show_ballon_text("Application", "Starting Selmeria Disk Hot Swap Application ...", 3000);
+            mxhtspfunc_show_balloon_text("Application", "Starting Selmeria Disk Hot Swap Application ...", 3000);
             System.Threading.Thread.Sleep(3000);
             mxhtspThread.Start();
         }
@@ -346,22 +346,22 @@ namespace MxhtspTray
         {
             this.RequestStop();
             mxhtspThread.Join();
-            mxhtspfunc_show_ballon_text("Application", "Stopping Selmeria Disk Hot Swap Application.", 3000);
+            mxhtspfunc_show_balloon_text("Application", "Stopping Selmeria Disk Hot Swap Application.", 3000);
         }
 
         /// <summary>
         /// Called from worker and timer threads; the NotifyIcon is touched on the UI thread.
         /// </summary>
-        public void mxhtspfunc_show_ballon_text(string ballon_tip_title, string ballon_tip_text, int timeout)
+        public void mxhtspfunc_show_balloon_text(string balloon_tip_title, string balloon_tip_text, int timeout)
         {
             // A balloon is only shown from the thread that made the tray icon.
             if (System.Threading.Thread.CurrentThread != uiThread)
             {
-                uiContext.Post(delegate { mxhtspfunc_show_ballon_text(ballon_tip_title, ballon_tip_text, timeout); }, null);
+                uiContext.Post(delegate { mxhtspfunc_show_balloon_text(balloon_tip_title, balloon_tip_text, timeout); }, null);
                 return;
             }
-            formgui.notifyIconTray.BalloonTipTitle = ballon_tip_title;
-            formgui.notifyIconTray.BalloonTipText = ballon_tip_text;
+            formgui.notifyIconTray.BalloonTipTitle = balloon_tip_title;
+            formgui.notifyIconTray.BalloonTipText = balloon_tip_text;
             formgui.notifyIconTray.Visible = true;
             formgui.notifyIconTray.ShowBalloonTip(timeout);
             // Paint it now: the UI thread may sleep next, as Exit does.
@@ -425,7 +425,7 @@ namespace MxhtspTray
             if (ret == -1)
             {
                 msg = "Error : Invalid handle";
-                mxhtspfunc_show_ballon_text(@"Error", msg, 3000);
+                mxhtspfunc_show_balloon_text(@"Error", msg, 3000);
                 return;
             }
 
@@ -434,7 +434,7 @@ namespace MxhtspTray
             {
                 // Evacuate
                 msg = "Button is pressed";
-                mxhtspfunc_show_ballon_text(@"Info", msg, 3000);
+                mxhtspfunc_show_balloon_text(@"Info", msg, 3000);
 
                 // Wait for 1 second to allow on going application to finish
                 System.Threading.Thread.Sleep(1000);
@@ -460,7 +460,7 @@ namespace MxhtspTray
                 diskInfo[num - 1].plugged = DISK_STATUS_PLUGGED;
                 msg = String.Format("Disk {0} status: unplugged -> plugged", num);
                 
-                mxhtspfunc_show_ballon_text(@"Info", msg, 3000);
+                mxhtspfunc_show_balloon_text(@"Info", msg, 3000);
                 // Waits two seconds before refreshing so the new device can show up in the list.
                 System.Threading.Thread.Sleep(2000);
                
@@ -509,7 +509,7 @@ namespace MxhtspTray
 
                 if (hotplug == 1)
                 {
-                    mxhtspfunc_executeProgram(configSettings.CustomPogramDiskPlugged, null);
+                    mxhtspfunc_executeProgram(configSettings.CustomProgramDiskPlugged, null);
                 }
 
             }
@@ -518,7 +518,7 @@ namespace MxhtspTray
             {
 
                 msg = String.Format("Disk {0} status: plugged -> unplugged", num);
-                mxhtspfunc_show_ballon_text(@"Info", msg, 3000);
+                mxhtspfunc_show_balloon_text(@"Info", msg, 3000);
                 // State is cleared before the refresh and logging, so an exception below does not
                 // replay this transition.
                 diskInfo[num - 1].plugged = DISK_STATUS_UNPLUGGED;
@@ -610,7 +610,7 @@ namespace MxhtspTray
                             else
                             {
                                 msg = "Use system default action";
-                                mxhtspfunc_show_ballon_text(@"Info", msg, 3000);
+                                mxhtspfunc_show_balloon_text(@"Info", msg, 3000);
                                 try
                                 {
 
@@ -619,7 +619,7 @@ namespace MxhtspTray
                                 catch (Exception)
                                 {
                                     msg = "mxhtspfunc_displayLed fail";
-                                    mxhtspfunc_show_ballon_text(@"Info", msg, 3000);
+                                    mxhtspfunc_show_balloon_text(@"Info", msg, 3000);
                                 }
                             }
                         }

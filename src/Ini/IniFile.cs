@@ -46,7 +46,7 @@ namespace Ini
             public string CustomProgramPath; // txt
 
             public bool IsCustomProgramDiskPlugged;
-            public string CustomPogramDiskPlugged; // txt
+            public string CustomProgramDiskPlugged; // txt
             public bool IsCustomProgramDiskUnPlugged;
             public string CustomProgramDiskUnPlugged; //txt
             public bool IsCustomProgramDiskFull;
@@ -99,7 +99,7 @@ namespace Ini
             configSettings.CustomProgramButtonPressed = IniReadValue(section, iniFileItems[2]);
             
             configSettings.IsCustomProgramDiskPlugged = (IniReadValue(section, iniFileItems[3]) == "YES") ? true : false;
-            configSettings.CustomPogramDiskPlugged = IniReadValue(section, iniFileItems[4]);
+            configSettings.CustomProgramDiskPlugged = IniReadValue(section, iniFileItems[4]);
             
             configSettings.IsCustomProgramDiskUnPlugged = (IniReadValue(section, iniFileItems[5]) == "YES") ? true : false;
             configSettings.CustomProgramDiskUnPlugged = IniReadValue(section, iniFileItems[6]);
