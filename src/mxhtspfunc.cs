@@ -421,7 +421,7 @@ namespace MxhtspTray
             // Return -1 is a command error and 0 means pressed; any other value is treated as not
             // pressed.
             ret = mxhtspapi.mxhtsp_is_button_pressed(fd, num);
-            // Case XXX: Error while sending command
+            // Error while sending command
             if (ret == -1)
             {
                 msg = "Error : Invalid handle";
@@ -429,7 +429,7 @@ namespace MxhtspTray
                 return;
             }
 
-            // Case B.1: User press the button to evacuate disk
+            // User press the button to evacuate disk
             if (ret == 0)
             {
                 // Evacuate
@@ -454,7 +454,7 @@ namespace MxhtspTray
 
             ret = mxhtspapi.mxhtsp_is_disk_plugged(fd, num);
 
-            // Case A.1: Disk changed from unplugged to plugged
+            // Disk changed from unplugged to plugged
             if (ret == 1 && diskInfo[num - 1].plugged == DISK_STATUS_UNPLUGGED)
             {
                 diskInfo[num - 1].plugged = DISK_STATUS_PLUGGED;
@@ -513,7 +513,7 @@ namespace MxhtspTray
                 }
 
             }
-            // Case A.2: Disk changed from plugged to unplugged 
+            // Disk changed from plugged to unplugged 
             if (ret == 0 && diskInfo[num - 1].plugged == DISK_STATUS_PLUGGED)
             {
 
