@@ -8,13 +8,13 @@ using static MxhtspTray.Tests.TestMachine;
 
 namespace MxhtspTray.Tests
 {
-    /// <summary>The jobs of the settings window and the dialogs it and the tray menu open.</summary>
-    public class WindowJobTests : IDisposable
+    /// <summary>The settings window, and the dialogs that it and the tray menu open.</summary>
+    public class WindowTests : IDisposable
     {
         readonly formGUITray tray;
         readonly ListView list;
 
-        public WindowJobTests()
+        public WindowTests()
         {
             Reset(disk1: "LogEvent=YES");
             Disk(1, "BayDisk One", 10, "D:", "F:");

@@ -6,8 +6,8 @@ using static MxhtspTray.Tests.TestMachine;
 
 namespace MxhtspTray.Tests
 {
-    /// <summary>The jobs of the tray and its polling thread, run as Program.Main joins them.</summary>
-    public class TrayJobTests
+    /// <summary>The tray and its polling thread, run as Program.Main joins them.</summary>
+    public class TrayTests
     {
         [Fact]
         public void StartReadsTheIniShowsTheStartingBalloonAndPolls()
