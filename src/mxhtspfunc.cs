@@ -497,7 +497,7 @@ namespace MxhtspTray
   
                 try
                 {                  
-                    hotplug = configSettings.IsCustomProgramDiskPlugged==true? 1:0;
+                    hotplug = configSettings.IsCustomProgramDiskPlugged ? 1 : 0;
                     Console.WriteLine("Script execution of Disk {0} : {1}.", num , ((hotplug == 0) ? "Disabled" : "Enabled"));
                 }
                 catch (Exception)
@@ -538,7 +538,7 @@ namespace MxhtspTray
                                 
                     try
                     {                  
-                        hotplug = configSettings.IsCustomProgramDiskUnPlugged==true? 1:0;
+                        hotplug = configSettings.IsCustomProgramDiskUnPlugged ? 1 : 0;
                         Console.WriteLine("Script execution of Disk {0} : {1}.", num , ((hotplug == 0) ? "Disabled" : "Enabled"));
                     }
                     catch (Exception)
@@ -572,7 +572,7 @@ namespace MxhtspTray
             // Read config file
             mxhtspfunc_readConfig(configFilePath, num , ref configSettings);
 
-            checkDiskSize = configSettings.IsCheckDiskSize==true? 1:0;
+            checkDiskSize = configSettings.IsCheckDiskSize ? 1 : 0;
             // Serialises usage checks from both bay timers; holds the lock through the five second
             // sleep below.
             lock (this.thisLock)

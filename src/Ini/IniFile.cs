@@ -90,24 +90,24 @@ namespace Ini
             string section = String.Format("Disk{0}", diskNumber);
 
             // Comparison is case-sensitive, so "yes" or "Yes" reads as false.
-            configSettings.LogEvent = (IniReadValue(section, "LogEvent") == "YES") ? true : false;
+            configSettings.LogEvent = IniReadValue(section, "LogEvent") == "YES";
 
             // ------------ Customer Modified
             configSettings.DriveLetter = IniReadValue(section, iniFileItems[0]);
             
-            configSettings.IsCustomProgramButtonPressed = (IniReadValue(section, iniFileItems[1]) == "YES") ? true : false;
+            configSettings.IsCustomProgramButtonPressed = IniReadValue(section, iniFileItems[1]) == "YES";
             configSettings.CustomProgramButtonPressed = IniReadValue(section, iniFileItems[2]);
             
-            configSettings.IsCustomProgramDiskPlugged = (IniReadValue(section, iniFileItems[3]) == "YES") ? true : false;
+            configSettings.IsCustomProgramDiskPlugged = IniReadValue(section, iniFileItems[3]) == "YES";
             configSettings.CustomProgramDiskPlugged = IniReadValue(section, iniFileItems[4]);
             
-            configSettings.IsCustomProgramDiskUnPlugged = (IniReadValue(section, iniFileItems[5]) == "YES") ? true : false;
+            configSettings.IsCustomProgramDiskUnPlugged = IniReadValue(section, iniFileItems[5]) == "YES";
             configSettings.CustomProgramDiskUnPlugged = IniReadValue(section, iniFileItems[6]);
             
-            configSettings.IsCheckDiskSize = (IniReadValue(section, iniFileItems[7]) == "YES") ? true : false;
+            configSettings.IsCheckDiskSize = IniReadValue(section, iniFileItems[7]) == "YES";
             // A missing, empty or non-numeric value reads as 0.
             int.TryParse(IniReadValue(section, iniFileItems[8]), out configSettings.DiskUsage);
-            configSettings.IsCustomProgramDiskFull = (IniReadValue(section, iniFileItems[9]) == "YES") ? true : false;
+            configSettings.IsCustomProgramDiskFull = IniReadValue(section, iniFileItems[9]) == "YES";
             configSettings.CustomProgramDiskFull = IniReadValue(section, iniFileItems[10]);
             
             // Seconds; PrepareTimer multiplies by 1000, and zero or a negative value is rejected
