@@ -109,13 +109,15 @@ namespace MxhtspTray.Tests
         [Fact]
         public void DiskUsageAtTheLimitTakesTheDefaultActionOnTheTimer()
         {
-            Reset(disk1: "CheckDiskUsage=YES\nDiskUsage=50\nScanInterval=1");
+            Reset(disk1: "CheckDiskUsage=YES\nDiskUsage=50\nScanInterval=10");
             Disk(1, "BayDisk One", 50, "D:");
             formGUITray tray = Start(polling: true);
             try
             {
                 WaitForBalloon(tray, "Use system default action");
-                Assert.True(WaitFor(() => Led0().StartsWith("010010")));
+                // Ends the timers before their second round, which would blink on in later tests.
+                Polling(tray).mxhtspfunc_threadStop();
+                Assert.True(WaitFor(() => Led0() == "010010"));
             }
             finally { Stop(tray); }
         }
